@@ -488,12 +488,17 @@ namespace InterMsg
             return result;
         }
         /// <summary>
-        /// Always yields an empty string. Every call site guards on Length, so the two-value rows
-        /// it is passed add nothing.
+        /// The min-max form of tip_make_equip_plus_attr: a "value1-value2" row when either value is
+        /// positive, in the "succ" styles when need_ok is 1 and the "fail" styles otherwise.
         /// </summary>
         public string tip_make_equip_plus_attr2(string domain, int value1, int value2, int need_ok, string unit = "")
         {
             string result = "";
+            if (value1 > 0 || value2 > 0)
+            {
+                string style = need_ok == 1 ? "succ" : "fail";
+                result = this.makespan("i_domain_plus_" + style, domain + ":") + this.makespan("i_value_plus_" + style, value1.ToString() + "-" + value2.ToString() + unit);
+            }
             return result;
         }
         /// <summary>
