@@ -167,3 +167,17 @@ public class UICamera : MonoBehaviour
         if (go != null) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
     }
 }
+
+/// <summary>
+/// Sends functionName to target on a click: how a prefab's button names what it calls.
+/// </summary>
+public class UIButtonMessage : MonoBehaviour
+{
+    public GameObject target;
+    public string functionName;
+
+    void OnClick()
+    {
+        if (target != null) target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+    }
+}
