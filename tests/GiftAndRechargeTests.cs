@@ -77,7 +77,7 @@ public class GiftAndRechargeTests
     {
         using (Scene scene = new Scene())
         {
-            RechargeActivityButton[] buttons = new[] { "首充|1", "累计充值送豪华大礼包|2", "七个字的活动|3" }.Select(content =>
+            RechargeActivityButton[] buttons = new[] { "首充|1", "充值送豪华大礼包|2", "七个字的活动名|3" }.Select(content =>
             {
                 RechargeActivityButton button = (RechargeActivityButton)Object.Instantiate(scene.rechargeButton);
                 button.transform.parent = scene.recharge.transform;
@@ -90,9 +90,9 @@ public class GiftAndRechargeTests
             Assert.Equal(2, buttons[1].GetId());
 
             Transform label = buttons[1].labelName.transform;
-            Assert.True(scene.RunUntil(() => label.localPosition.x == -170));
+            Assert.True(scene.RunUntil(() => label.localPosition.x == -106));
             scene.Frames(5);
-            Assert.Equal(-170, label.localPosition.x);
+            Assert.Equal(-106, label.localPosition.x);
             Assert.True(scene.RunUntil(() => label.localPosition.x == -100));
 
             Scene.Click(buttons[1]);
