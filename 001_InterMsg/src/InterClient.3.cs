@@ -133,13 +133,13 @@ namespace InterMsg
             int[] maxs = { def.mACMax, def.mMACMax, def.mDCMax, def.mMCMax, def.mSCMax };
             int[] minAdds = { it.mStrongAc, it.mStrongMac, it.mStrongDc, it.mStrongMc, it.mStrongSc };
             int[] maxAdds = { it.mStrongAcMax, it.mStrongMacMax, it.mStrongDcMax, it.mStrongMcMax, it.mStrongScMax };
+            int[] contrastMaxs = compare ? new[] { cdef.mACMax, cdef.mMACMax, cdef.mDCMax, cdef.mMCMax, cdef.mSCMax } : null;
             string text = "";
             for (int i = 0; i < domains.Length; i++)
             {
                 int plus = item == null ? 0 : get_equip_plus_attr(item, def, plusKeys[i]);
                 if (compare)
                 {
-                    int[] contrastMaxs = { cdef.mACMax, cdef.mMACMax, cdef.mDCMax, cdef.mMCMax, cdef.mSCMax };
                     text = join_line(text, tip_make_equip_contrastColor(domains[i], mins[i], minAdds[i], maxs[i], maxAdds[i], plus, contrastMaxs[i], "i_domain_base"));
                 }
                 else
@@ -153,13 +153,13 @@ namespace InterMsg
             string[] advKeys = { "hp", "mp" };
             int[] advValues = { def.mMaxHp, def.mMaxMp };
             int[] advAdds = { it.mStrongHp, it.mStrongMp };
+            int[] contrastValues = compare ? new[] { cdef.mMaxHp + contrast.mStrongHp, cdef.mMaxMp + contrast.mStrongMp } : null;
             text = "";
             for (int i = 0; i < advDomains.Length; i++)
             {
                 int plus = item == null ? 0 : get_equip_plus_attr(item, def, advKeys[i]);
                 if (compare)
                 {
-                    int[] contrastValues = { cdef.mMaxHp + contrast.mStrongHp, cdef.mMaxMp + contrast.mStrongMp };
                     text = join_line(text, tip_make_equip_base_adv_contrastColor("i_domain_adv", advDomains[i], advValues[i], advAdds[i], contrastValues[i], "", plus));
                 }
                 else
