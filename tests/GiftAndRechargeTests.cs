@@ -144,6 +144,7 @@ public class GiftAndRechargeTests
     public void SettingsPointTheConnectionAndTheLoads()
     {
         Assert.Equal("data/map/android/", config.INTER_ASSET_PATH);
+        Assert.Equal("http://assets.example/game/data/android/", config.PlatAsset);
         using (Scene scene = new Scene())
         {
             scene.Frames(1);

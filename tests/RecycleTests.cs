@@ -72,13 +72,18 @@ public class RecycleTests
             Assert.Contains(scene.server.Received, r => r.Contains("\"bigPosition\":0,\"positions\":[6]"));
             Assert.False(Global.mInterClient.mMainCharacter.mItems.ContainsKey(6));
 
-            // One item is decomposed the same way; a removal at -24 leaves the grid as it is.
+            // One item is decomposed the same way; a removal at -24 leaves the grid as it is, and
+            // the rebuilt grid starts from no selection and a zero total.
+            Scene.Click(Cells(panel).First(c => c.GetInterItem()?.mPosition == 5));
             new RecycleVcoin().RecycleVc(new InterItem { mPosition = -24, mTypeID = Sword });
             new RecycleVcoin().RecycleVc((InterItem)Global.mInterClient.mMainCharacter.mItems[1003]);
             RecycleVcoinItem first = Cells(panel)[0];
             Assert.True(scene.RunUntil(() => !Global.mInterClient.mMainCharacter.mItems.ContainsKey(1003)));
             scene.Frames(1);
             Assert.True(first == null);
+            Assert.Equal("0", panel.vcoinLbl.text);
+            Scene.Click(Cells(panel).First(c => c.GetInterItem()?.mPosition == 5));
+            Assert.Equal("50", panel.vcoinLbl.text);
         }
     }
 

@@ -84,6 +84,11 @@ public class WindowTests
         }
     }
 
+    static int OfferBars(Scene scene)
+    {
+        return scene.menu.items.transform.parent.GetComponentsInChildren<UIScrollBar>().Count(b => b.name == "VerticalScrollBar(Clone)");
+    }
+
     [Fact]
     public void LongOfferListScrollsAndHidesRuneWhenOff()
     {
@@ -100,6 +105,9 @@ public class WindowTests
             Assert.Null(scene.menu.items.GetComponent<UIPanel>());
 
             scene.menu.Show(Offers(7), new AfMenuItem { Name = "特惠0" });
+            scene.menu.Show(Offers(7), new AfMenuItem { Name = "特惠0" });
+            scene.Frames(1);
+            Assert.Equal(1, OfferBars(scene));
             UIPanel panel = scene.menu.items.GetComponent<UIPanel>();
             Assert.Equal(UIDrawCall.Clipping.SoftClip, panel.clipping);
             Assert.Equal(UIScrollView.Movement.Vertical, scene.menu.items.GetComponent<UIScrollView>().movement);
@@ -110,6 +118,7 @@ public class WindowTests
             scene.menu.Show(Offers(2), new AfMenuItem { Name = "符文" }, 1);
             scene.Frames(1);
             Assert.Equal(2, Buttons(scene).Length);
+            Assert.Equal(0, OfferBars(scene));
             Assert.Equal(196, scene.menu.listBorader.GetComponent<UISprite>().width);
         }
     }

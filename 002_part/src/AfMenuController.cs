@@ -57,6 +57,8 @@ public class AfMenuController : MonoBehaviour
     private Dictionary<GameObject, string> _panel_path_map = new Dictionary<GameObject, string>();
 
     public UIScrollBar ScrollBar;
+    // The special-offer scroll bar made by initMenu; DestoryMenuItems removes it with the items.
+    private GameObject offerScrollBar;
 
 
     private AfMenuItem currentItem;
@@ -200,7 +202,7 @@ public class AfMenuController : MonoBehaviour
 			view.movement = UIScrollView.Movement.Vertical;
 			view.showScrollBars = UIScrollView.ShowCondition.Always;
 
-			GameObject scrollBar = GameObject.Instantiate (ScrollPref) as GameObject;
+			GameObject scrollBar = offerScrollBar = GameObject.Instantiate (ScrollPref) as GameObject;
 			scrollBar.transform.parent = items.transform.parent;
 			scrollBar.transform.localScale = Vector3.one;
 			scrollBar.transform.localPosition = new Vector3 (-438f, -278 + 533.5f, 0);
@@ -422,6 +424,9 @@ public class AfMenuController : MonoBehaviour
 		foreach (Transform item in this.items.transform) {
 			GameObject.Destroy (item.gameObject);
 
+		}
+		if (offerScrollBar != null) {
+			GameObject.Destroy (offerScrollBar);
 		}
 	}
 

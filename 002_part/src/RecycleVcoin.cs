@@ -329,6 +329,8 @@ public class RecycleVcoinPanel : CustomBehavior {
     //刷新
     private void Refresh(int bigPosition) {
         allToggle.value = false;
+        totalRecycleMoney = 0;
+        SetVcoinLbl(totalRecycleMoney);
         List<InterItem> itList = GetInterItemList(bigPosition);
         BreakDownFilter(itList);
         itemList = MakeGrid(itList.Count);

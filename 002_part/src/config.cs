@@ -17,6 +17,8 @@ public class config {
     public static string assetkey = string.Empty;
 
     public static string AF_PATH = "/android/";
+    // Static initializers run in declaration order, so serverRes must stay declared above.
+    public static string serverRes = "http://assets.example/game/";
     public static string PlatAsset = serverRes + "data/android/";
 
     public static string PHPIP = "game.example";
@@ -28,7 +30,6 @@ public class config {
     public static int serverPort = 7872;
     public static string serverIP = "192.168.1.28";
     public static string serverkey = "123";
-    public static string serverRes = "http://assets.example/game/";
     /// <summary>
     /// Static initializers run in declaration order, so AF_PATH must stay declared above; this
     /// yields "data/map/android/".
