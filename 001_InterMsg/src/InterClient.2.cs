@@ -980,7 +980,7 @@ namespace InterMsg
                 }
                 else
                 {
-                    text = this.makespan("i_title_plus_fail", "[强化+" + num.ToString() + "] " + domain + ":" + param[num].ToString() + "+" + min.ToString());
+                    text = this.makespan("i_title_plus_fail", "[强化+" + num.ToString() + "] " + domain + ":" + param[num].ToString() + "+" + max.ToString());
                 }
             }
             return text;
