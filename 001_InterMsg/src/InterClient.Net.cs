@@ -78,7 +78,7 @@ namespace InterMsg
             switch ((string)msg["cmd"])
             {
                 case "itemdef":
-                    InterItemDef def = msg["def"].Deserialize<InterItemDef>(new JsonSerializerOptions { IncludeFields = true });
+                    InterItemDef def = msg["def"].Deserialize<InterItemDef>(JsonParse.Options);
                     lock (mItemDesp2)
                     {
                         mItemDesp2[def.mTypeID] = def;

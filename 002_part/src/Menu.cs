@@ -28,9 +28,12 @@ public class ItemSize
 
 public class JsonParse
 {
+    // Built once: the serializer caches what it learns of a type in its options.
+    public static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true };
+
     public T Parse<T>(string json)
     {
-        return JsonSerializer.Deserialize<T>(json, new JsonSerializerOptions { IncludeFields = true });
+        return JsonSerializer.Deserialize<T>(json, Options);
     }
 }
 
