@@ -121,8 +121,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Text assets are read from the Resources folder beside the program (the game's
-    /// 002_part/Resources, copied there by the build); prefabs are those the host registered.
+    /// Text assets are read from the Resources folder beside the program (the game's Resources,
+    /// copied there by the build); prefabs are those the host registered.
     /// </summary>
     public static class Resources
     {
