@@ -10,10 +10,10 @@ namespace InterMsg
             string text = "";
             Dictionary<string, object> desps_index;
             Dictionary<string, object> desps;
-            List<int> list;
-            bool flag = false;
-            int num = 0;
-            int[] array = new int[]
+            List<int> tierValues;
+            bool isPercent = false;
+            int wornCount = 0;
+            int[] suitPositions = new int[]
             {
                 -4,
                 -6,
@@ -42,33 +42,33 @@ namespace InterMsg
                 -126,
                 -128
             };
-            string[] array2;
-            string text2 = "";
-            string text3 = "";
+            string[] attribKeys;
+            string tierStyle = "";
+            string attribName = "";
             // The set key is the item's SubType minus 100000. For example, SubType 100012 looks up
             // set 12 in mSuitSetDesp. An item whose set has no entry gets an empty tooltip
             // section.
-            int num2 = itemDef.SubType - 100000;
-            if (!this.mSuitSetDesp.ContainsKey(num2))
+            int suitId = itemDef.SubType - 100000;
+            if (!this.mSuitSetDesp.ContainsKey(suitId))
             {
                 return text;
             }
-            desps_index = (Dictionary<string, object>)this.mSuitSetDesp[num2];
-            int num3 = -1;
+            desps_index = this.mSuitSetDesp[suitId];
+            int gender = -1;
             // mID is unsigned, so both sides are widened to long before comparing. A targetId of
             // -1 or the main character's own id counts worn pieces on the main character. Any
             // other id is looked up among the mini ghosts on the map.
-            if (targetId == (long)((ulong)this.mMainCharacter.mID) || targetId == -1)
+            if (targetId == this.mMainCharacter.mID || targetId == -1)
             {
-                num3 = this.mMainCharacter.mGhostGender;
+                gender = this.mMainCharacter.mGhostGender;
                 // Counts how many of the listed slots hold an item whose definition has the same
-                // SubType as this item. The result, num, is compared with each bonus tier's
+                // SubType as this item. The result, wornCount, is compared with each bonus tier's
                 // suitNum below.
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < suitPositions.Length; i++)
                 {
-                    if (this.mMainCharacter.mItems.ContainsKey(array[i]) && this.mItemDesp2[((InterItem)this.mMainCharacter.mItems[array[i]]).mTypeID].SubType == itemDef.SubType)
+                    if (this.mMainCharacter.mItems.ContainsKey(suitPositions[i]) && this.mItemDesp2[((InterItem)this.mMainCharacter.mItems[suitPositions[i]]).mTypeID].SubType == itemDef.SubType)
                     {
-                        num++;
+                        wornCount++;
                     }
                 }
             }
@@ -79,12 +79,12 @@ namespace InterMsg
                 {
                     return text;
                 }
-                num3 = this.mMap.mMiniGhosts[(uint)targetId].mGhostGender;
-                for (int j = 0; j < array.Length; j++)
+                gender = this.mMap.mMiniGhosts[(uint)targetId].mGhostGender;
+                for (int j = 0; j < suitPositions.Length; j++)
                 {
-                    if (this.mMap.mMiniGhosts[(uint)targetId].mInfoItems.ContainsKey(array[j]) && this.mItemDesp2[((InterItem)this.mMap.mMiniGhosts[(uint)targetId].mInfoItems[array[j]]).mTypeID].SubType == itemDef.SubType)
+                    if (this.mMap.mMiniGhosts[(uint)targetId].mInfoItems.ContainsKey(suitPositions[j]) && this.mItemDesp2[((InterItem)this.mMap.mMiniGhosts[(uint)targetId].mInfoItems[suitPositions[j]]).mTypeID].SubType == itemDef.SubType)
                     {
-                        num++;
+                        wornCount++;
                     }
                 }
             }
@@ -92,158 +92,144 @@ namespace InterMsg
             // list every set piece. Other items show only the set name.
             if (InterItemDef.IsfashionCloth(itemDef.mTypeID) || InterItemDef.IsfashionWeapon(itemDef.mTypeID))
             {
-                text = string.Concat(new string[]
-                {
-                    text,
-                    "[",
-                    desps_index["name"]?.ToString(),
-                    " ",
-                    num.ToString(),
-                    "/",
-                    desps_index["iAllSetNum"]?.ToString(),
-                    "]<br>"
-                });
+                text = text + "[" + desps_index["name"]?.ToString() + " " + wornCount.ToString() + "/" + desps_index["iAllSetNum"]?.ToString() + "]<br>";
             }
             else
             {
                 text = text + desps_index["name"]?.ToString() + "<br>";
             }
-            int num4 = (int)desps_index["equipSize"];
-            List<int> list2 = (List<int>)desps_index["equipIDList"];
+            int equipSize = (int)desps_index["equipSize"];
+            List<int> equipIDList = (List<int>)desps_index["equipIDList"];
             if (InterItemDef.IsfashionCloth(itemDef.mTypeID) || InterItemDef.IsfashionWeapon(itemDef.mTypeID))
             {
-                foreach (int typeId in list2)
+                foreach (int typeId in equipIDList)
                 {
-                    // num3 is the wearer's gender. build_suit_equip_item uses it to skip clothing
-                    // pieces cut for the other gender.
-                    text += this.build_suit_equip_item(targetId, typeId, num3);
+                    // build_suit_equip_item uses the wearer's gender to skip clothing pieces cut for
+                    // the other gender.
+                    text += this.build_suit_equip_item(targetId, typeId, gender);
                 }
             }
             // paramlist must hold at least iSize entries. Otherwise the indexer throws.
             for (int k = 0; k < (int)desps_index["iSize"]; k++)
             {
                 desps = ((List<Dictionary<string, object>>)desps_index["paramlist"])[k];
-                list = (List<int>)desps["iValue"];
+                tierValues = (List<int>)desps["iValue"];
                 // strAttribs is a colon-separated list of attribute keys. Empty entries are
                 // dropped, so "dc::mc" gives two keys. Both this list and iValue must hold at
                 // least desps["size"] entries, because both are indexed by l.
-                array2 = ((string)desps["strAttribs"]).Split(new char[]
-                {
-                    ':'
-                }, StringSplitOptions.RemoveEmptyEntries);
+                attribKeys = ((string)desps["strAttribs"]).Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
                 // A tier is reached when its suitNum is no more than the number of pieces worn.
                 // Fashion items mark reached tiers with the i_need_fail style and other items with
                 // i_need_ok. Unreached tiers are gray in both cases.
                 if (InterItemDef.IsfashionCloth(itemDef.mTypeID) || InterItemDef.IsfashionWeapon(itemDef.mTypeID))
                 {
-                    text2 = (((int)desps["suitNum"] <= num) ? "i_need_fail" : "i_gray");
+                    tierStyle = (((int)desps["suitNum"] <= wornCount) ? "i_need_fail" : "i_gray");
                 }
                 else
                 {
-                    text2 = (((int)desps["suitNum"] <= num) ? "i_need_ok" : "i_gray");
+                    tierStyle = (((int)desps["suitNum"] <= wornCount) ? "i_need_ok" : "i_gray");
                 }
                 for (int l = 0; l < (int)desps["size"]; l++)
                 {
-                    // flag is reset for every attribute. It marks values stored in tenths of a
+                    // isPercent is reset for every attribute. It marks values stored in tenths of a
                     // percent, which are shown as percentages.
-                    flag = false;
-                    string str = array2[l];
-                    switch (str)
+                    isPercent = false;
+                    switch (attribKeys[l])
                     {
                         case "dc":
-                            text3 = PromptString.cItemTipDC;
+                            attribName = PromptString.cItemTipDC;
                             break;
                         case "mdc":
-                            text3 = PromptString.cItemTipMaxDC;
+                            attribName = PromptString.cItemTipMaxDC;
                             break;
                         case "mc":
-                            text3 = PromptString.cItemTipMC;
+                            attribName = PromptString.cItemTipMC;
                             break;
                         case "mmc":
-                            text3 = PromptString.cItemTipMaxMC;
+                            attribName = PromptString.cItemTipMaxMC;
                             break;
                         case "sc":
-                            text3 = PromptString.cItemTipSC;
+                            attribName = PromptString.cItemTipSC;
                             break;
                         case "msc":
-                            text3 = PromptString.cItemTipMaxSC;
+                            attribName = PromptString.cItemTipMaxSC;
                             break;
                         case "hp":
-                            text3 = PromptString.cItemTipMaxHp;
+                            attribName = PromptString.cItemTipMaxHp;
                             break;
                         case "mp":
-                            text3 = PromptString.cItemTipMaxMp;
+                            attribName = PromptString.cItemTipMaxMp;
                             break;
                         case "ac":
-                            text3 = PromptString.cItemTipAC;
+                            attribName = PromptString.cItemTipAC;
                             break;
                         case "acm":
-                            text3 = PromptString.cItemTipMaxAC;
+                            attribName = PromptString.cItemTipMaxAC;
                             break;
                         case "mac":
-                            text3 = PromptString.cItemTipMAC;
+                            attribName = PromptString.cItemTipMAC;
                             break;
                         case "macm":
-                            text3 = PromptString.cItemTipMaxMAC;
+                            attribName = PromptString.cItemTipMaxMAC;
                             break;
                         case "luck":
-                            text3 = PromptString.cItemTipLuck;
+                            attribName = PromptString.cItemTipLuck;
                             break;
                         case "cr":
-                            text3 = PromptString.cItemCriteRate;
-                            flag = true;
+                            attribName = PromptString.cItemCriteRate;
+                            isPercent = true;
                             break;
                         case "acc":
-                            text3 = PromptString.cItemTipAcc;
+                            attribName = PromptString.cItemTipAcc;
                             break;
                         case "dod":
-                            text3 = PromptString.cItemTipDodge;
+                            attribName = PromptString.cItemTipDodge;
                             break;
                         case "xxb":
-                            text3 = PromptString.cItemTipVampireTrigger;
-                            flag = true;
+                            attribName = PromptString.cItemTipVampireTrigger;
+                            isPercent = true;
                             break;
                         case "xxs":
-                            text3 = PromptString.cItemTipVampire;
-                            flag = true;
+                            attribName = PromptString.cItemTipVampire;
+                            isPercent = true;
                             break;
                         case "MDC_pres":
-                            text3 = "最大物攻";
-                            flag = true;
+                            attribName = "最大物攻";
+                            isPercent = true;
                             break;
                         case "MMC_pres":
-                            text3 = "最大魔攻";
-                            flag = true;
+                            attribName = "最大魔攻";
+                            isPercent = true;
                             break;
                         case "MSC_pres":
-                            text3 = "最大道攻";
-                            flag = true;
+                            attribName = "最大道攻";
+                            isPercent = true;
                             break;
                     }
                     // This suffix is only used on the fashion-item lines below.
-                    string text4 = ((int)desps["suitNum"] <= num) ? "已激活)" : "未激活)";
+                    string tierState = ((int)desps["suitNum"] <= wornCount) ? "已激活)" : "未激活)";
                     if (InterItemDef.IsfashionCloth(itemDef.mTypeID) || InterItemDef.IsfashionWeapon(itemDef.mTypeID))
                     {
-                        if (flag)
+                        if (isPercent)
                         {
                             // Percent values are stored in tenths, and integer division truncates.
                             // For example, 125 is shown as "+12%".
-                            text += this.makespan(text2, "(套装属性:" + text3 + "+" + (list[l] / 10).ToString() + "%" + text4);
+                            text += this.makespan(tierStyle, "(套装属性:" + attribName + "+" + (tierValues[l] / 10).ToString() + "%" + tierState);
                         }
                         else
                         {
-                            text += this.makespan(text2, "(套装属性:" + text3 + "+" + list[l].ToString() + text4);
+                            text += this.makespan(tierStyle, "(套装属性:" + attribName + "+" + tierValues[l].ToString() + tierState);
                         }
                     }
-                    else if (flag)
+                    else if (isPercent)
                     {
                         // Non-fashion lines are prefixed with the tier's piece count instead of an
                         // activation suffix.
-                        text += this.makespan(text2, "(" + desps["suitNum"].ToString() + "件) " + text3 + " +" + (list[l] / 10).ToString() + "%");
+                        text += this.makespan(tierStyle, "(" + desps["suitNum"].ToString() + "件) " + attribName + " +" + (tierValues[l] / 10).ToString() + "%");
                     }
                     else
                     {
-                        text += this.makespan(text2, "(" + desps["suitNum"].ToString() + "件) " + text3 + " +" + list[l].ToString());
+                        text += this.makespan(tierStyle, "(" + desps["suitNum"].ToString() + "件) " + attribName + " +" + tierValues[l].ToString());
                     }
                     text += "<br>";
                 }
@@ -279,7 +265,7 @@ namespace InterMsg
         /// </summary>
         private bool HasDressEquip(int targetId, InterItemDef itemDef)
         {
-            int[] array = new int[]
+            int[] dressPositions = new int[]
             {
                 -4,
                 -6,
@@ -296,11 +282,11 @@ namespace InterMsg
                 -84,
                 -86
             };
-            if (targetId == (long)((ulong)this.mMainCharacter.mID) || targetId == -1)
+            if (targetId == this.mMainCharacter.mID || targetId == -1)
             {
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < dressPositions.Length; i++)
                 {
-                    int key = array[i];
+                    int key = dressPositions[i];
                     if (this.mMainCharacter.mItems.ContainsKey(key) && ((InterItem)this.mMainCharacter.mItems[key]).mTypeID == itemDef.mTypeID)
                     {
                         return true;
@@ -314,10 +300,10 @@ namespace InterMsg
                 {
                     return false;
                 }
-                for (int j = 0; j < array.Length; j++)
+                for (int j = 0; j < dressPositions.Length; j++)
                 {
-                    int key2 = array[j];
-                    if (this.mMap.mMiniGhosts[(uint)targetId].mInfoItems.ContainsKey(key2) && ((InterItem)this.mMap.mMiniGhosts[(uint)targetId].mInfoItems[key2]).mTypeID == itemDef.mTypeID)
+                    int key = dressPositions[j];
+                    if (this.mMap.mMiniGhosts[(uint)targetId].mInfoItems.ContainsKey(key) && ((InterItem)this.mMap.mMiniGhosts[(uint)targetId].mInfoItems[key]).mTypeID == itemDef.mTypeID)
                     {
                         return true;
                     }
@@ -509,9 +495,9 @@ namespace InterMsg
         private string tip_make_equip_plus_one(InterItem item, InterItemDef item_define, InterItemPlusDef ipd)
         {
             string result = "";
-            int num = 0;
-            string arg = "";
-            string text = "";
+            int needOk = 0;
+            string needLabel = "";
+            string needTitle = "";
             switch (ipd.mNeedType)
             {
                 case 201:
@@ -519,129 +505,129 @@ namespace InterMsg
                         // Bit 8 of mItemFlags marks an identified item.
                         if ((item.mItemFlags & 8) != 0)
                         {
-                            num = 1;
-                            arg = "( 鉴定 ) ";
-                            text += this.makespan("i_title_plus_succ", arg);
+                            needOk = 1;
+                            needLabel = "( 鉴定 ) ";
+                            needTitle += this.makespan("i_title_plus_succ", needLabel);
                         }
                         else
                         {
-                            arg = "(未鉴定) ";
-                            text += this.makespan("i_title_plus_fail", arg);
+                            needLabel = "(未鉴定) ";
+                            needTitle += this.makespan("i_title_plus_fail", needLabel);
                         }
                         break;
                     }
                 case 202:
                     {
-                        arg = "(极品+" + ipd.mNeedParam1.ToString() + ") ";
+                        needLabel = "(极品+" + ipd.mNeedParam1.ToString() + ") ";
                         // The condition holds when the five extra-attribute values together reach
                         // mNeedParam1. For example, 2+0+3+0+0 = 5 meets a requirement of 5.
                         if (item.mAddAC + item.mAddMAC + item.mAddDC + item.mAddMC + item.mAddSC >= ipd.mNeedParam1)
                         {
-                            num = 1;
-                            text += this.makespan("i_title_plus_succ", arg);
+                            needOk = 1;
+                            needTitle += this.makespan("i_title_plus_succ", needLabel);
                         }
                         else
                         {
-                            text += this.makespan("i_title_plus_fail", arg);
+                            needTitle += this.makespan("i_title_plus_fail", needLabel);
                         }
                         break;
                     }
                 case 203:
                     {
-                        arg = "(等级 " + ipd.mNeedParam1.ToString() + ") ";
+                        needLabel = "(等级 " + ipd.mNeedParam1.ToString() + ") ";
                         // This checks the main character's level even when the tooltip is for
                         // another player's item.
                         if (this.mMainCharacter.mLevel >= ipd.mNeedParam1)
                         {
-                            num = 1;
-                            text += this.makespan("i_title_plus_succ", arg);
+                            needOk = 1;
+                            needTitle += this.makespan("i_title_plus_succ", needLabel);
                         }
                         else
                         {
-                            text += this.makespan("i_title_plus_fail", arg);
+                            needTitle += this.makespan("i_title_plus_fail", needLabel);
                         }
                         break;
                     }
             }
-            string text2 = this.tip_make_equip_plus_attr2(PromptString.cItemTipAC, ipd.mAC, ipd.mACMax, num, "");
-            if (text2.Length > 0)
+            string line = this.tip_make_equip_plus_attr2(PromptString.cItemTipAC, ipd.mAC, ipd.mACMax, needOk, "");
+            if (line.Length > 0)
             {
-                result = result + "<br>" + text + text2;
+                result = result + "<br>" + needTitle + line;
             }
-            text2 = this.tip_make_equip_plus_attr2(PromptString.cItemTipMAC, ipd.mMAC, ipd.mMACMax, num, "");
-            if (text2.Length > 0)
+            line = this.tip_make_equip_plus_attr2(PromptString.cItemTipMAC, ipd.mMAC, ipd.mMACMax, needOk, "");
+            if (line.Length > 0)
             {
-                result = result + "<br>" + text + text2;
+                result = result + "<br>" + needTitle + line;
             }
-            text2 = this.tip_make_equip_plus_attr2(PromptString.cItemTipDC, ipd.mDC, ipd.mDCMax, num, "");
-            if (text2.Length > 0)
+            line = this.tip_make_equip_plus_attr2(PromptString.cItemTipDC, ipd.mDC, ipd.mDCMax, needOk, "");
+            if (line.Length > 0)
             {
-                result = result + "<br>" + text + text2;
+                result = result + "<br>" + needTitle + line;
             }
-            text2 = this.tip_make_equip_plus_attr2(PromptString.cItemTipMC, ipd.mMC, ipd.mMCMax, num, "");
-            if (text2.Length > 0)
+            line = this.tip_make_equip_plus_attr2(PromptString.cItemTipMC, ipd.mMC, ipd.mMCMax, needOk, "");
+            if (line.Length > 0)
             {
-                result = result + "<br>" + text + text2;
+                result = result + "<br>" + needTitle + line;
             }
-            text2 = this.tip_make_equip_plus_attr2(PromptString.cItemTipSC, ipd.mSC, ipd.mSCMax, num, "");
-            if (text2.Length > 0)
+            line = this.tip_make_equip_plus_attr2(PromptString.cItemTipSC, ipd.mSC, ipd.mSCMax, needOk, "");
+            if (line.Length > 0)
             {
-                result = result + "<br>" + text + text2;
+                result = result + "<br>" + needTitle + line;
             }
-            text2 = this.tip_make_equip_plus_attr(PromptString.cItemTipLuck, ipd.mLuck, num, "");
-            if (text2.Length > 0)
+            line = this.tip_make_equip_plus_attr(PromptString.cItemTipLuck, ipd.mLuck, needOk, "");
+            if (line.Length > 0)
             {
-                result = result + "<br>" + text + text2;
+                result = result + "<br>" + needTitle + line;
             }
-            text2 = this.tip_make_equip_plus_attr(PromptString.cItemTipUnluck, ipd.mCurse, num, "");
-            if (text2.Length > 0)
+            line = this.tip_make_equip_plus_attr(PromptString.cItemTipUnluck, ipd.mCurse, needOk, "");
+            if (line.Length > 0)
             {
-                result = result + "<br>" + text + text2;
+                result = result + "<br>" + needTitle + line;
             }
-            text2 = this.tip_make_equip_plus_attr(PromptString.cItemTipAcc, ipd.Accuracy, num, "");
-            if (text2.Length > 0)
+            line = this.tip_make_equip_plus_attr(PromptString.cItemTipAcc, ipd.Accuracy, needOk, "");
+            if (line.Length > 0)
             {
-                result = result + "<br>" + text + text2;
+                result = result + "<br>" + needTitle + line;
             }
-            text2 = this.tip_make_equip_plus_attr(PromptString.cItemTipDodge, ipd.Dodge, num, "");
-            if (text2.Length > 0)
+            line = this.tip_make_equip_plus_attr(PromptString.cItemTipDodge, ipd.Dodge, needOk, "");
+            if (line.Length > 0)
             {
-                result = result + "<br>" + text + text2;
+                result = result + "<br>" + needTitle + line;
             }
             // AntiMagic is scaled to a percentage of mMaxMagicAnti, with integer division. For
             // example, 3 of 10 shows as 30%. mMaxMagicAnti must not be zero.
-            text2 = this.tip_make_equip_plus_attr(PromptString.cItemTipMDodge, ipd.AntiMagic * 100 / this.mMaxMagicAnti, num, "%");
-            if (text2.Length > 0)
+            line = this.tip_make_equip_plus_attr(PromptString.cItemTipMDodge, ipd.AntiMagic * 100 / this.mMaxMagicAnti, needOk, "%");
+            if (line.Length > 0)
             {
-                result = result + "<br>" + text + text2;
+                result = result + "<br>" + needTitle + line;
             }
             // AntiPosion is stored in tens of percent. For example, 4 shows as 40%.
-            text2 = this.tip_make_equip_plus_attr(PromptString.cItemTipPosionDodge, ipd.AntiPosion * 10, num, "%");
-            if (text2.Length > 0)
+            line = this.tip_make_equip_plus_attr(PromptString.cItemTipPosionDodge, ipd.AntiPosion * 10, needOk, "%");
+            if (line.Length > 0)
             {
-                result = result + "<br>" + text + text2;
+                result = result + "<br>" + needTitle + line;
             }
-            text2 = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxHp, ipd.MaxHP, num, "");
-            if (text2.Length > 0)
+            line = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxHp, ipd.MaxHP, needOk, "");
+            if (line.Length > 0)
             {
-                result = result + "<br>" + text + text2;
+                result = result + "<br>" + needTitle + line;
             }
-            text2 = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxMp, ipd.MaxMP, num, "");
-            if (text2.Length > 0)
+            line = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxMp, ipd.MaxMP, needOk, "");
+            if (line.Length > 0)
             {
-                result = result + "<br>" + text + text2;
+                result = result + "<br>" + needTitle + line;
             }
             // These rows reuse the max HP and max MP labels with a "%" unit for the percentage
             // variants.
-            text2 = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxHp, ipd.MaxHPPres, num, "%");
-            if (text2.Length > 0)
+            line = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxHp, ipd.MaxHPPres, needOk, "%");
+            if (line.Length > 0)
             {
-                result = result + "<br>" + text + text2;
+                result = result + "<br>" + needTitle + line;
             }
-            text2 = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxMp, ipd.MaxMPPres, num, "%");
-            if (text2.Length > 0)
+            line = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxMp, ipd.MaxMPPres, needOk, "%");
+            if (line.Length > 0)
             {
-                result = result + "<br>" + text + text2;
+                result = result + "<br>" + needTitle + line;
             }
             return result;
         }
@@ -696,15 +682,15 @@ namespace InterMsg
         /// </summary>
         private int get_equip_plus_attr(InterItem item, InterItemDef item_define, string att)
         {
-            int num = 0;
+            int total = 0;
             foreach (InterItemPlusDef interItemPlusDef in item_define.mPlusA)
             {
                 if (this.is_equip_plus_attr_open(item, item_define, interItemPlusDef))
                 {
-                    num += interItemPlusDef.GetAttr(att);
+                    total += interItemPlusDef.GetAttr(att);
                 }
             }
-            return num;
+            return total;
         }
         /// <summary>
         /// Builds the per-class strengthening block for an equipped item. Only negative positions
@@ -716,94 +702,94 @@ namespace InterMsg
             {
                 return "";
             }
-            int num = 0;
-            int num2 = 0;
-            int key = 100;
+            int windowKey = 0;
+            int jobBase = 0;
+            int job = 100;
             // A target of 0 means the main character's own job. Otherwise target is taken as the
             // job code.
             if (target == 0)
             {
-                key = this.mMainCharacter.mJob;
+                job = this.mMainCharacter.mJob;
             }
             else
             {
-                key = target;
+                job = target;
             }
             // Jobs 100, 101 and 102 map to key bases 100, 200 and 300. Each slot adds a fixed
             // offset; for example, job 101 in slot -6 gives key 202. A position not listed leaves
             // the key at 0, and any other job leaves the base at 0.
-            if (key == 100)
+            if (job == 100)
             {
-                num2 = 100;
+                jobBase = 100;
             }
-            else if (key == 101)
+            else if (job == 101)
             {
-                num2 = 200;
+                jobBase = 200;
             }
-            else if (key == 102)
+            else if (job == 102)
             {
-                num2 = 300;
+                jobBase = 300;
             }
             if (item.mPosition == -4)
             {
-                num = num2;
+                windowKey = jobBase;
             }
             else if (item.mPosition == -14)
             {
-                num = num2 + 1;
+                windowKey = jobBase + 1;
             }
             else if (item.mPosition == -6)
             {
-                num = num2 + 2;
+                windowKey = jobBase + 2;
             }
             else if (item.mPosition == -10)
             {
-                num = num2 + 3;
+                windowKey = jobBase + 3;
             }
             else if (item.mPosition == -11)
             {
-                num = num2 + 4;
+                windowKey = jobBase + 4;
             }
             else if (item.mPosition == -12)
             {
-                num = num2 + 5;
+                windowKey = jobBase + 5;
             }
             else if (item.mPosition == -13)
             {
-                num = num2 + 6;
+                windowKey = jobBase + 6;
             }
             else if (item.mPosition == -16)
             {
-                num = num2 + 7;
+                windowKey = jobBase + 7;
             }
             else if (item.mPosition == -18)
             {
-                num = num2 + 8;
+                windowKey = jobBase + 8;
             }
             else if (item.mPosition == -20)
             {
-                num = num2 + 9;
+                windowKey = jobBase + 9;
             }
             else if (item.mPosition == -22)
             {
-                num = num2 + 10;
+                windowKey = jobBase + 10;
             }
             else if (item.mPosition == -8)
             {
-                num = num2 + 12;
+                windowKey = jobBase + 12;
             }
-            Dictionary<object, object> dictionary = new Dictionary<object, object>();
+            InterEquipWindow equipWindow;
             if (target == 0)
             {
                 // The own window is checked before locking, and only the read is done under the
                 // lock.
-                if (!this.mEquipWindow.ContainsKey(num))
+                if (!this.mEquipWindow.ContainsKey(windowKey))
                 {
                     return "";
                 }
                 lock (this.mEquipWindow)
                 {
-                    dictionary[num] = this.mEquipWindow[num];
+                    equipWindow = this.mEquipWindow[windowKey];
                 }
             }
             else
@@ -813,97 +799,97 @@ namespace InterMsg
                 {
                     return "";
                 }
-                if (!this.mTargetEquipWindow.ContainsKey(num))
+                if (!this.mTargetEquipWindow.ContainsKey(windowKey))
                 {
                     return "";
                 }
-                dictionary[num] = this.mTargetEquipWindow[num];
+                equipWindow = this.mTargetEquipWindow[windowKey];
             }
-            Dictionary<int, int> dictionary2;
+            Dictionary<int, int> strengthenTable;
             // The strengthen tables must contain the computed key, because the Dictionary indexer
             // throws on a missing key. Jobs other than the three listed return an empty string.
-            switch (key)
+            switch (job)
             {
                 case 100:
-                    dictionary2 = this.SoldiersStrengthen[num];
+                    strengthenTable = this.SoldiersStrengthen[windowKey];
                     break;
                 case 101:
-                    dictionary2 = this.MasterStrengthen[num];
+                    strengthenTable = this.MasterStrengthen[windowKey];
                     break;
                 case 102:
-                    dictionary2 = this.PriestsStrengthen[num];
+                    strengthenTable = this.PriestsStrengthen[windowKey];
                     break;
                 default:
                     return "";
             }
             string text = "";
-            string text2 = "";
-            text = this.tip_make_equip_plus_LevelTip(PromptString.cItemTipAC, ((InterEquipWindow)dictionary[num]).mAddAC, ((InterEquipWindow)dictionary[num]).mAddACMax, Strengthenlevel, dictionary2);
+            string result = "";
+            text = this.tip_make_equip_plus_LevelTip(PromptString.cItemTipAC, equipWindow.mAddAC, equipWindow.mAddACMax, Strengthenlevel, strengthenTable);
             if (text.Length > 0)
             {
-                if (text2.Length > 0)
+                if (result.Length > 0)
                 {
-                    text2 += "<br>";
+                    result += "<br>";
                 }
-                text2 += text;
+                result += text;
             }
-            text = this.tip_make_equip_plus_LevelTip(PromptString.cItemTipMAC, ((InterEquipWindow)dictionary[num]).mAddMAC, ((InterEquipWindow)dictionary[num]).mAddMACMax, Strengthenlevel, dictionary2);
+            text = this.tip_make_equip_plus_LevelTip(PromptString.cItemTipMAC, equipWindow.mAddMAC, equipWindow.mAddMACMax, Strengthenlevel, strengthenTable);
             if (text.Length > 0)
             {
-                if (text2.Length > 0)
+                if (result.Length > 0)
                 {
-                    text2 += "<br>";
+                    result += "<br>";
                 }
-                text2 += text;
+                result += text;
             }
-            text = this.tip_make_equip_plus_LevelTip(PromptString.cItemTipDC, ((InterEquipWindow)dictionary[num]).mAddDC, ((InterEquipWindow)dictionary[num]).mAddDCMax, Strengthenlevel, dictionary2);
+            text = this.tip_make_equip_plus_LevelTip(PromptString.cItemTipDC, equipWindow.mAddDC, equipWindow.mAddDCMax, Strengthenlevel, strengthenTable);
             if (text.Length > 0)
             {
-                if (text2.Length > 0)
+                if (result.Length > 0)
                 {
-                    text2 += "<br>";
+                    result += "<br>";
                 }
-                text2 += text;
+                result += text;
             }
-            text = this.tip_make_equip_plus_LevelTip(PromptString.cItemTipMC, ((InterEquipWindow)dictionary[num]).mAddMC, ((InterEquipWindow)dictionary[num]).mAddMCMax, Strengthenlevel, dictionary2);
+            text = this.tip_make_equip_plus_LevelTip(PromptString.cItemTipMC, equipWindow.mAddMC, equipWindow.mAddMCMax, Strengthenlevel, strengthenTable);
             if (text.Length > 0)
             {
-                if (text2.Length > 0)
+                if (result.Length > 0)
                 {
-                    text2 += "<br>";
+                    result += "<br>";
                 }
-                text2 += text;
+                result += text;
             }
-            text = this.tip_make_equip_plus_LevelTip(PromptString.cItemTipSC, ((InterEquipWindow)dictionary[num]).mAddSC, ((InterEquipWindow)dictionary[num]).mAddSCMax, Strengthenlevel, dictionary2);
+            text = this.tip_make_equip_plus_LevelTip(PromptString.cItemTipSC, equipWindow.mAddSC, equipWindow.mAddSCMax, Strengthenlevel, strengthenTable);
             if (text.Length > 0)
             {
-                if (text2.Length > 0)
+                if (result.Length > 0)
                 {
-                    text2 += "<br>";
+                    result += "<br>";
                 }
-                text2 += text;
+                result += text;
             }
             // Passing -1 as max marks the HP and MP rows as single-value rows in
             // tip_make_equip_plus_LevelTip.
-            text = this.tip_make_equip_plus_LevelTip(PromptString.cItemTipMaxHp, ((InterEquipWindow)dictionary[num]).mAddHp, -1, Strengthenlevel, dictionary2);
+            text = this.tip_make_equip_plus_LevelTip(PromptString.cItemTipMaxHp, equipWindow.mAddHp, -1, Strengthenlevel, strengthenTable);
             if (text.Length > 0)
             {
-                if (text2.Length > 0)
+                if (result.Length > 0)
                 {
-                    text2 += "<br>";
+                    result += "<br>";
                 }
-                text2 += text;
+                result += text;
             }
-            text = this.tip_make_equip_plus_LevelTip(PromptString.cItemTipMaxMp, ((InterEquipWindow)dictionary[num]).mAddMp, -1, Strengthenlevel, dictionary2);
+            text = this.tip_make_equip_plus_LevelTip(PromptString.cItemTipMaxMp, equipWindow.mAddMp, -1, Strengthenlevel, strengthenTable);
             if (text.Length > 0)
             {
-                if (text2.Length > 0)
+                if (result.Length > 0)
                 {
-                    text2 += "<br>";
+                    result += "<br>";
                 }
-                text2 += text;
+                result += text;
             }
-            return text2;
+            return result;
         }
         /// <summary>
         /// Returns nothing when both min and max are zero or below. param maps a strengthen level
@@ -913,15 +899,15 @@ namespace InterMsg
         private string tip_make_equip_plus_LevelTip(string domain, int min, int max, int Strengthenlevel, Dictionary<int, int> param)
         {
             string text = "";
-            string text2 = "";
+            string values = "";
             if (min > 0 || max > 0)
             {
-                text2 += this.makespan("i_value_base", min.ToString() + "-");
-                text2 += this.makespan("i_value_base", max.ToString() ?? "");
+                values += this.makespan("i_value_base", min.ToString() + "-");
+                values += this.makespan("i_value_base", max.ToString());
             }
-            if (text2.Length == 0)
+            if (values.Length == 0)
             {
-                return text2;
+                return values;
             }
             // Matching is on the literal label text, so a PromptString change to these labels
             // changes which branch runs.
@@ -951,36 +937,36 @@ namespace InterMsg
             }
             // Each pass replaces text instead of appending. Only the line for the last key
             // enumerated is returned.
-            foreach (int num in param.Keys)
+            foreach (int level in param.Keys)
             {
-                if (Strengthenlevel >= num)
+                if (Strengthenlevel >= level)
                 {
                     // A max of -1 marks an HP or MP row, which shows only the bonus value followed
                     // by "&".
                     if (max == -1)
                     {
-                        text = this.makespan("i_name", "[强化+" + num.ToString() + "] " + domain + ":") + param[num].ToString() + "&";
+                        text = this.makespan("i_name", "[强化+" + level.ToString() + "] " + domain + ":") + param[level].ToString() + "&";
                     }
                     else if (min == 0)
                     {
-                        text = this.makespan("i_name", "[强化+" + num.ToString() + "] " + domain + ":") + min.ToString() + "+" + param[num].ToString();
+                        text = this.makespan("i_name", "[强化+" + level.ToString() + "] " + domain + ":") + min.ToString() + "+" + param[level].ToString();
                     }
                     else
                     {
-                        text = this.makespan("i_name", "[强化+" + num.ToString() + "] " + domain + ":") + param[num].ToString() + "+" + max.ToString();
+                        text = this.makespan("i_name", "[强化+" + level.ToString() + "] " + domain + ":") + param[level].ToString() + "+" + max.ToString();
                     }
                 }
                 else if (max == -1)
                 {
-                    text = this.makespan("i_title_plus_fail", "[强化+" + num.ToString() + "] " + domain + ":") + param[num].ToString() + "&";
+                    text = this.makespan("i_title_plus_fail", "[强化+" + level.ToString() + "] " + domain + ":") + param[level].ToString() + "&";
                 }
                 else if (min == 0)
                 {
-                    text = this.makespan("i_title_plus_fail", "[强化+" + num.ToString() + "] " + domain + ":" + min.ToString() + "+" + param[num].ToString());
+                    text = this.makespan("i_title_plus_fail", "[强化+" + level.ToString() + "] " + domain + ":" + min.ToString() + "+" + param[level].ToString());
                 }
                 else
                 {
-                    text = this.makespan("i_title_plus_fail", "[强化+" + num.ToString() + "] " + domain + ":" + param[num].ToString() + "+" + max.ToString());
+                    text = this.makespan("i_title_plus_fail", "[强化+" + level.ToString() + "] " + domain + ":" + param[level].ToString() + "+" + max.ToString());
                 }
             }
             return text;
@@ -1021,22 +1007,20 @@ namespace InterMsg
         private string tip_make_upgrade_activate(InterItem item, InterItemDef item_define, InterItemPlusDef ipd)
         {
             string text = "";
-            int num = 0;
-            string text2 = "";
-            string text3 = "";
-            bool flag = false;
-            string text4 = "";
-            text4 = "(暴击+" + ipd.mCriteRate.ToString() + ")";
-            text2 = "强化+" + ipd.mNeedParam1.ToString() + ":";
+            int needOk = 0;
+            string levelTitle = "";
+            bool isShown = false;
+            string critNote = "(暴击+" + ipd.mCriteRate.ToString() + ")";
+            string levelLabel = "强化+" + ipd.mNeedParam1.ToString() + ":";
             // Below level 6 no tier is reached, so every tier of 6 or higher is shown as not
             // reached.
             if (item.mLevel >= 0 && item.mLevel < 6)
             {
                 if (6 <= ipd.mNeedParam1)
                 {
-                    text3 += this.makespan("i_title_plus_fail", text2);
-                    text4 = this.makespan("i_title_plus_fail", text4);
-                    flag = true;
+                    levelTitle += this.makespan("i_title_plus_fail", levelLabel);
+                    critNote = this.makespan("i_title_plus_fail", critNote);
+                    isShown = true;
                 }
             }
             else if (item.mLevel >= 6 && item.mLevel < 8)
@@ -1045,16 +1029,16 @@ namespace InterMsg
                 // at these levels.
                 if (6 == ipd.mNeedParam1)
                 {
-                    text3 += this.makespan("i_title_plus_succ", text2);
-                    text4 = this.makespan("i_title_plus_succ", text4);
-                    num = 1;
-                    flag = true;
+                    levelTitle += this.makespan("i_title_plus_succ", levelLabel);
+                    critNote = this.makespan("i_title_plus_succ", critNote);
+                    needOk = 1;
+                    isShown = true;
                 }
                 if (item.mLevel < ipd.mNeedParam1)
                 {
-                    text3 += this.makespan("i_title_plus_fail", text2);
-                    text4 = this.makespan("i_title_plus_fail", text4);
-                    flag = true;
+                    levelTitle += this.makespan("i_title_plus_fail", levelLabel);
+                    critNote = this.makespan("i_title_plus_fail", critNote);
+                    isShown = true;
                 }
             }
             else if (item.mLevel >= 8 && item.mLevel < 10)
@@ -1062,23 +1046,23 @@ namespace InterMsg
                 // Levels 8–9 reach tiers 6 and 8, and tier 10 is shown as not reached.
                 if (6 == ipd.mNeedParam1)
                 {
-                    text3 += this.makespan("i_title_plus_succ", text2);
-                    text4 = this.makespan("i_title_plus_succ", text4);
-                    num = 1;
-                    flag = true;
+                    levelTitle += this.makespan("i_title_plus_succ", levelLabel);
+                    critNote = this.makespan("i_title_plus_succ", critNote);
+                    needOk = 1;
+                    isShown = true;
                 }
                 if (8 == ipd.mNeedParam1)
                 {
-                    text3 += this.makespan("i_title_plus_succ", text2);
-                    text4 = this.makespan("i_title_plus_succ", text4);
-                    num = 1;
-                    flag = true;
+                    levelTitle += this.makespan("i_title_plus_succ", levelLabel);
+                    critNote = this.makespan("i_title_plus_succ", critNote);
+                    needOk = 1;
+                    isShown = true;
                 }
                 if (item.mLevel < ipd.mNeedParam1)
                 {
-                    text3 += this.makespan("i_title_plus_fail", text2);
-                    text4 = this.makespan("i_title_plus_fail", text4);
-                    flag = true;
+                    levelTitle += this.makespan("i_title_plus_fail", levelLabel);
+                    critNote = this.makespan("i_title_plus_fail", critNote);
+                    isShown = true;
                 }
             }
             else if (item.mLevel >= 10)
@@ -1087,104 +1071,104 @@ namespace InterMsg
                 // values produce no line.
                 if (6 == ipd.mNeedParam1)
                 {
-                    text3 += this.makespan("i_title_plus_succ", text2);
-                    text4 = this.makespan("i_title_plus_succ", text4);
-                    num = 1;
-                    flag = true;
+                    levelTitle += this.makespan("i_title_plus_succ", levelLabel);
+                    critNote = this.makespan("i_title_plus_succ", critNote);
+                    needOk = 1;
+                    isShown = true;
                 }
                 if (8 == ipd.mNeedParam1)
                 {
-                    text3 += this.makespan("i_title_plus_succ", text2);
-                    text4 = this.makespan("i_title_plus_succ", text4);
-                    num = 1;
-                    flag = true;
+                    levelTitle += this.makespan("i_title_plus_succ", levelLabel);
+                    critNote = this.makespan("i_title_plus_succ", critNote);
+                    needOk = 1;
+                    isShown = true;
                 }
                 if (10 == ipd.mNeedParam1)
                 {
-                    text3 += this.makespan("i_title_plus_succ", text2);
-                    text4 = this.makespan("i_title_plus_succ", text4);
-                    num = 1;
-                    flag = true;
+                    levelTitle += this.makespan("i_title_plus_succ", levelLabel);
+                    critNote = this.makespan("i_title_plus_succ", critNote);
+                    needOk = 1;
+                    isShown = true;
                 }
             }
-            if (flag)
+            if (isShown)
             {
-                // text3 is the strengthen-level label and text4 the crit note. Both are already
-                // styled to match whether the tier is reached.
-                string text5 = this.tip_make_equip_plus_attr2(PromptString.cItemTipActivateAC, ipd.mAC, ipd.mACMax, num, "");
-                if (text5.Length > 0)
+                // levelTitle is the strengthen-level label and critNote the crit note. Both are
+                // already styled to match whether the tier is reached.
+                string line = this.tip_make_equip_plus_attr2(PromptString.cItemTipActivateAC, ipd.mAC, ipd.mACMax, needOk, "");
+                if (line.Length > 0)
                 {
-                    text = text + "<br>" + text3 + text5 + text4;
+                    text = text + "<br>" + levelTitle + line + critNote;
                 }
-                text5 = this.tip_make_equip_plus_attr2(PromptString.cItemTipActivateMAC, ipd.mMAC, ipd.mMACMax, num, "");
-                if (text5.Length > 0)
+                line = this.tip_make_equip_plus_attr2(PromptString.cItemTipActivateMAC, ipd.mMAC, ipd.mMACMax, needOk, "");
+                if (line.Length > 0)
                 {
-                    text = text + "<br>" + text3 + text5 + text4;
+                    text = text + "<br>" + levelTitle + line + critNote;
                 }
-                text5 = this.tip_make_equip_plus_attr2(PromptString.cItemTipActivateDC, ipd.mDC, ipd.mDCMax, num, "");
-                if (text5.Length > 0)
+                line = this.tip_make_equip_plus_attr2(PromptString.cItemTipActivateDC, ipd.mDC, ipd.mDCMax, needOk, "");
+                if (line.Length > 0)
                 {
-                    text = text + "<br>" + text3 + text5 + text4;
+                    text = text + "<br>" + levelTitle + line + critNote;
                 }
-                text5 = this.tip_make_equip_plus_attr2(PromptString.cItemTipActivateMC, ipd.mMC, ipd.mMCMax, num, "");
-                if (text5.Length > 0)
+                line = this.tip_make_equip_plus_attr2(PromptString.cItemTipActivateMC, ipd.mMC, ipd.mMCMax, needOk, "");
+                if (line.Length > 0)
                 {
-                    text = text + "<br>" + text3 + text5 + text4;
+                    text = text + "<br>" + levelTitle + line + critNote;
                 }
-                text5 = this.tip_make_equip_plus_attr2(PromptString.cItemTipActivateSC, ipd.mSC, ipd.mSCMax, num, "");
-                if (text5.Length > 0)
+                line = this.tip_make_equip_plus_attr2(PromptString.cItemTipActivateSC, ipd.mSC, ipd.mSCMax, needOk, "");
+                if (line.Length > 0)
                 {
-                    text = text + "<br>" + text3 + text5 + text4;
+                    text = text + "<br>" + levelTitle + line + critNote;
                 }
-                text5 = this.tip_make_equip_plus_attr(PromptString.cItemTipLuck, ipd.mLuck, num, "");
-                if (text5.Length > 0)
+                line = this.tip_make_equip_plus_attr(PromptString.cItemTipLuck, ipd.mLuck, needOk, "");
+                if (line.Length > 0)
                 {
-                    text = text + "<br>" + text3 + text5 + text4;
+                    text = text + "<br>" + levelTitle + line + critNote;
                 }
-                text5 = this.tip_make_equip_plus_attr(PromptString.cItemTipUnluck, ipd.mCurse, num, "");
-                if (text5.Length > 0)
+                line = this.tip_make_equip_plus_attr(PromptString.cItemTipUnluck, ipd.mCurse, needOk, "");
+                if (line.Length > 0)
                 {
-                    text = text + "<br>" + text3 + text5 + text4;
+                    text = text + "<br>" + levelTitle + line + critNote;
                 }
-                text5 = this.tip_make_equip_plus_attr(PromptString.cItemTipAcc, ipd.Accuracy, num, "");
-                if (text5.Length > 0)
+                line = this.tip_make_equip_plus_attr(PromptString.cItemTipAcc, ipd.Accuracy, needOk, "");
+                if (line.Length > 0)
                 {
-                    text = text + "<br>" + text3 + text5 + text4;
+                    text = text + "<br>" + levelTitle + line + critNote;
                 }
-                text5 = this.tip_make_equip_plus_attr(PromptString.cItemTipDodge, ipd.Dodge, num, "");
-                if (text5.Length > 0)
+                line = this.tip_make_equip_plus_attr(PromptString.cItemTipDodge, ipd.Dodge, needOk, "");
+                if (line.Length > 0)
                 {
-                    text = text + "<br>" + text3 + text5 + text4;
+                    text = text + "<br>" + levelTitle + line + critNote;
                 }
-                text5 = this.tip_make_equip_plus_attr(PromptString.cItemTipMDodge, ipd.AntiMagic * 100 / this.mMaxMagicAnti, num, "%");
-                if (text5.Length > 0)
+                line = this.tip_make_equip_plus_attr(PromptString.cItemTipMDodge, ipd.AntiMagic * 100 / this.mMaxMagicAnti, needOk, "%");
+                if (line.Length > 0)
                 {
-                    text = text + "<br>" + text3 + text5 + text4;
+                    text = text + "<br>" + levelTitle + line + critNote;
                 }
-                text5 = this.tip_make_equip_plus_attr(PromptString.cItemTipPosionDodge, ipd.AntiPosion * 10, num, "%");
-                if (text5.Length > 0)
+                line = this.tip_make_equip_plus_attr(PromptString.cItemTipPosionDodge, ipd.AntiPosion * 10, needOk, "%");
+                if (line.Length > 0)
                 {
-                    text = text + "<br>" + text3 + text5 + text4;
+                    text = text + "<br>" + levelTitle + line + critNote;
                 }
-                text5 = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxHp, ipd.MaxHP, num, "");
-                if (text5.Length > 0)
+                line = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxHp, ipd.MaxHP, needOk, "");
+                if (line.Length > 0)
                 {
-                    text = text + "<br>" + text3 + text5 + text4;
+                    text = text + "<br>" + levelTitle + line + critNote;
                 }
-                text5 = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxMp, ipd.MaxMP, num, "");
-                if (text5.Length > 0)
+                line = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxMp, ipd.MaxMP, needOk, "");
+                if (line.Length > 0)
                 {
-                    text = text + "<br>" + text3 + text5 + text4;
+                    text = text + "<br>" + levelTitle + line + critNote;
                 }
-                text5 = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxHp, ipd.MaxHPPres, num, "%");
-                if (text5.Length > 0)
+                line = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxHp, ipd.MaxHPPres, needOk, "%");
+                if (line.Length > 0)
                 {
-                    text = text + "<br>" + text3 + text5 + text4;
+                    text = text + "<br>" + levelTitle + line + critNote;
                 }
-                text5 = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxMp, ipd.MaxMPPres, num, "%");
-                if (text5.Length > 0)
+                line = this.tip_make_equip_plus_attr(PromptString.cItemTipMaxMp, ipd.MaxMPPres, needOk, "%");
+                if (line.Length > 0)
                 {
-                    text = text + "<br>" + text3 + text5 + text4;
+                    text = text + "<br>" + levelTitle + line + critNote;
                 }
             }
             return text;
