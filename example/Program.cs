@@ -6,13 +6,13 @@ using UnityEngine;
 namespace Example
 {
     /// <summary>
-    /// Runs each of the client's jobs once in the stand-in engine and prints what it shows.
+    /// Uses each part of the client once in the stand-in engine and prints what it shows.
     /// </summary>
     public static class Program
     {
-        static void Show(string job, string text)
+        static void Show(string part, string text)
         {
-            Console.WriteLine(job + ": " + text);
+            Console.WriteLine(part + ": " + text);
         }
 
         static void UiToUi(int type, object msg)
@@ -37,24 +37,24 @@ namespace Example
                 }
                 scene.RunUntil(() => client.mItemDesp2.Count == 4);
 
-                Show("1 icon ids", ToolsID2String.tran(42) + " " + ToolsID2String.tran(123456));
+                Show("icon ids", ToolsID2String.tran(42) + " " + ToolsID2String.tran(123456));
 
                 var tip = client.MakeItemTip((InterItem)hero.mItems[6], 30001, true);
-                Show("2 tooltip", string.Join(" | ", tip.Where(t => t.Value.Length > 0).Select(t => t.Key + "=" + t.Value)));
+                Show("tooltip", string.Join(" | ", tip.Where(t => t.Value.Length > 0).Select(t => t.Key + "=" + t.Value)));
 
                 UiToUi(1, new FullShieldWindowMsg("角色", null, null));
                 scene.Frames(2);
                 MenuInfo[] buttons = scene.menu.items.GetComponentsInChildren<MenuInfo>();
-                Show("3 window", "title " + scene.menu.titleLbl.text + ", entries " + string.Join(",", buttons.Select(b => b.label.text + "(" + b.GetComponent<UISprite>().spriteName + ")")) + ", frame width " + scene.menu.di.width);
+                Show("window", "title " + scene.menu.titleLbl.text + ", entries " + string.Join(",", buttons.Select(b => b.label.text + "(" + b.GetComponent<UISprite>().spriteName + ")")) + ", frame width " + scene.menu.di.width);
                 Scene.Click(buttons[1]);
-                Show("3 window", "clicked 背包: title " + scene.menu.titleLbl.text + ", page " + scene.window.afContent.curContent.name);
+                Show("window", "clicked 背包: title " + scene.menu.titleLbl.text + ", page " + scene.window.afContent.curContent.name);
 
                 Scene.Click(buttons[0]);
                 scene.Frames(1);
                 UISprite[] tabs = scene.subMenu.itemsParent.GetComponentsInChildren<UISprite>();
-                Show("4 tabs", string.Join(", ", tabs.Select(t => string.Join("/", t.GetComponentsInChildren<UILabel>().Select(l => l.text)) + " " + t.spriteName)));
+                Show("tabs", string.Join(", ", tabs.Select(t => string.Join("/", t.GetComponentsInChildren<UILabel>().Select(l => l.text)) + " " + t.spriteName)));
                 Scene.Click(tabs[1]);
-                Show("4 tabs", "locked 技能 clicked: page stays " + scene.window.afContent.curContent.name);
+                Show("tabs", "locked 技能 clicked: page stays " + scene.window.afContent.curContent.name);
                 scene.menu.Close();
                 scene.Frames(1);
 
@@ -62,12 +62,12 @@ namespace Example
                 scene.RunUntil(() => scene.gift.ItemTran.GetComponentsInChildren<SevenDayItem>().All(c => c.ItemTex.mainTexture != null));
                 scene.Frames(1);
                 SevenDayItem[] cells = scene.gift.ItemTran.GetComponentsInChildren<SevenDayItem>();
-                Show("5 gift", string.Join(", ", cells.Select(c => c.name + " x" + c.Num.text + " at " + c.transform.localPosition.x + " glow " + (c.OpenEffect ? c.EffectColor : "none") + " icon " + c.ItemTex.mainTexture.width)));
+                Show("gift", string.Join(", ", cells.Select(c => c.name + " x" + c.Num.text + " at " + c.transform.localPosition.x + " glow " + (c.OpenEffect ? c.EffectColor : "none") + " icon " + c.ItemTex.mainTexture.width)));
                 Scene.Click(cells[0]);
-                Show("5 gift", "tip: " + scene.ui.itemTipPanel.tipLabel.text);
+                Show("gift", "tip: " + scene.ui.itemTipPanel.tipLabel.text);
                 Scene.Click(scene.ui.GuidePanel.frame);
                 scene.RunUntil(() => scene.server.Scripts.Contains("compensation"));
-                Show("5 gift", "claimed; server scripts: " + string.Join(",", scene.server.Scripts) + "; guide now: " + scene.ui.GuidePanel.tipLabel.text);
+                Show("gift", "claimed; server scripts: " + string.Join(",", scene.server.Scripts) + "; guide now: " + scene.ui.GuidePanel.tipLabel.text);
                 scene.ui.GuidePanel.CloseGuide(false);
 
                 RechargeActivityButton[] rb = new[] { "首充|1", "累计充值送豪华大礼包|2" }.Select(c =>
@@ -79,34 +79,34 @@ namespace Example
                 }).ToArray();
                 rb[0].SetButtonLight(true);
                 scene.Frames(20);
-                Show("6 recharge button", "long name at x " + rb[1].labelName.transform.localPosition.x + " after 2 s");
+                Show("recharge button", "long name at x " + rb[1].labelName.transform.localPosition.x + " after 2 s");
                 Scene.Click(rb[1]);
-                Show("6 recharge button", "clicked 2: " + string.Join(", ", rb.Select(b => b.GetId() + " " + b.spriteBg.spriteName)));
+                Show("recharge button", "clicked 2: " + string.Join(", ", rb.Select(b => b.GetId() + " " + b.spriteBg.spriteName)));
 
                 RechargeRow row = (RechargeRow)UnityEngine.Object.Instantiate(scene.rechargeRow);
                 row.transform.parent = scene.recharge.transform;
                 row.Init("充值满100元*1001&2|10001&1", null);
-                Show("7 recharge row", row.labelText.text + ": " + string.Join(", ", row.itemPanel.GetComponentsInChildren<RechargeItem>().Select(i => "x" + i.countLabel.text + " at " + i.transform.localPosition.x)));
+                Show("recharge row", row.labelText.text + ": " + string.Join(", ", row.itemPanel.GetComponentsInChildren<RechargeItem>().Select(i => "x" + i.countLabel.text + " at " + i.transform.localPosition.x)));
 
                 UiToUi(1, new FullShieldWindowMsg("装备回收", null, 0));
                 scene.Frames(2);
                 RecycleVcoinPanel panel = scene.window.afContent.curContent.GetComponent<RecycleVcoinPanel>();
                 Scene.Click(panel.allToggle);
-                Show("8 recycle", "cells " + panel.itemTransform.childCount + ", all selected, total " + panel.vcoinLbl.text);
+                Show("recycle", "cells " + panel.itemTransform.childCount + ", all selected, total " + panel.vcoinLbl.text);
                 panel.OnRecycleVcoinClick();
-                Show("8 recycle", "confirm: " + scene.ui.confirmWindow.contentLabel.text);
+                Show("recycle", "confirm: " + scene.ui.confirmWindow.contentLabel.text);
                 scene.ui.confirmWindow.PressOK();
                 scene.RunUntil(() => hero.mItems.Count == 0);
                 scene.Frames(1);
-                Show("8 recycle", "server got " + scene.server.Received.Last() + "; items left " + panel.itemTransform.GetComponentsInChildren<RecycleVcoinItem>().Count(c => c.GetInterItem() != null));
+                Show("recycle", "server got " + scene.server.Received.Last() + "; items left " + panel.itemTransform.GetComponentsInChildren<RecycleVcoinItem>().Count(c => c.GetInterItem() != null));
                 scene.menu.Close();
                 scene.Frames(2);
-                Show("8 recycle", "closed, back to " + scene.menu.titleLbl.text);
+                Show("recycle", "closed, back to " + scene.menu.titleLbl.text);
 
                 scene.Frames(1);
-                Show("9 render queue", string.Join(", ", scene.effects.Select(r => r.name + " " + r.sharedMaterial.renderQueue)));
+                Show("render queue", string.Join(", ", scene.effects.Select(r => r.name + " " + r.sharedMaterial.renderQueue)));
 
-                Show("10 settings", "server " + config.serverIP + ":" + config.serverPort + ", resources " + config.serverRes);
+                Show("settings", "server " + config.serverIP + ":" + config.serverPort + ", resources " + config.serverRes);
             }
         }
     }

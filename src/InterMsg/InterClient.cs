@@ -27,16 +27,15 @@ namespace InterMsg
 
         private string GetRemainTime(int remainTime)
         {
-            int nTmp = remainTime;
             string str_SecondEnd = string.Empty;
             // Splits whole seconds into days, hours, minutes and seconds. For example, 90061 gives
             // 1 day, 1 hour, 1 minute and 1 second.
-            int nDay = (int)(nTmp / 86400);
-            int nDayModResult = (int)(nTmp % 86400);
-            int nHour = (int)(nDayModResult / 3600);
-            int nHourModResult = (int)(nDayModResult % 3600);
-            int nMinute = (int)(nHourModResult / 60);
-            int nSecond = (int)(nHourModResult % 60);
+            int nDay = remainTime / 86400;
+            int nDayModResult = remainTime % 86400;
+            int nHour = nDayModResult / 3600;
+            int nHourModResult = nDayModResult % 3600;
+            int nMinute = nHourModResult / 60;
+            int nSecond = nHourModResult % 60;
 
             // C# remainder keeps the sign of the dividend, so a negative remainTime gives a
             // negative nSecond, and the method returns an empty string for it.
@@ -364,7 +363,7 @@ namespace InterMsg
 
             string tipContent = "";
             string tipTemp = "";
-            tipContent = tip_make_name(item, item_define); ;
+            tipContent = tip_make_name(item, item_define);
             tipContentDict.Add("Name", tipContent);
 
             tipContent = "";
@@ -450,7 +449,7 @@ namespace InterMsg
                 if (item.mStone1 >= 0 || item.mStone2 >= 0 || item.mStone3 >= 0 || item.mStone4 >= 0)
                 {
                     int[] arrayStones = { item.mStone1, item.mStone2, item.mStone3, item.mStone4 };
-                    List<int> listItemStone = new List<int>(); ;
+                    List<int> listItemStone = new List<int>();
 
                     for (int i = 0; i < arrayStones.Length; i++)
                     {
@@ -585,7 +584,7 @@ namespace InterMsg
             {
                 // With no item instance, every socket enabled by mHoldType is listed as empty,
                 // using the same spacing as the loop above.
-                List<int> listItemStone = new List<int>(); ;
+                List<int> listItemStone = new List<int>();
 
                 for (int i = 0; i < 4; i++)
                 {
