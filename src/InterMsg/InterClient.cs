@@ -487,22 +487,22 @@ namespace InterMsg
                                 // A stone ID missing from mItemDesp2 adds nothing for that slot.
                                 if (mItemDesp2.ContainsKey(listItemStone[j]))
                                 {
-                                    InterItemDef interItemDef1 = mItemDesp2[listItemStone[j]];
-                                    if (InterItemDef.IsGemStone(interItemDef1.mTypeID))
+                                    InterItemDef stoneDef = mItemDesp2[listItemStone[j]];
+                                    if (InterItemDef.IsGemStone(stoneDef.mTypeID))
                                     {
-                                        star_temp = interItemDef1.mName;
+                                        star_temp = stoneDef.mName;
                                         str_GemStarBase = str_GemStarBase + strSpaceCount + star_temp + "<br>";
                                         // The bonus fraction is stored as mDurationMax minus 1, in
                                         // thousandths. For example, 51 gives 0.05, shown as "+5%".
                                         // A value of 1 or less gives no bonus lines.
-                                        float fTemp = (interItemDef1.mDurationMax - 1) / 1000f;
+                                        float fTemp = (stoneDef.mDurationMax - 1) / 1000f;
                                         if (fTemp > 0)
                                         {
                                             // The gem subtype minus 100 selects the stat. A result
                                             // of 0 boosts both max HP and max MP, and results 1 to
                                             // 5 boost one min-max pair each. Other subtypes show
                                             // only the gem name.
-                                            switch (interItemDef1.SubType - 100)
+                                            switch (stoneDef.SubType - 100)
                                             {
                                                 case 0:
                                                     str_GemStarBase += makespan("i_domain_base", strSpaceCount + PromptString.cItemTipMaxHp + ": ");
@@ -560,7 +560,7 @@ namespace InterMsg
                                         // An extra break separates gem entries, but not after the
                                         // last one or after the HP/MP kind, whose two lines
                                         // already take more room.
-                                        if ((j < listItemStone.Count - 1) && interItemDef1.SubType - 100 != 0)
+                                        if ((j < listItemStone.Count - 1) && stoneDef.SubType - 100 != 0)
                                         {
                                             str_GemStarBase += "<br>";
                                         }
